@@ -10,7 +10,6 @@ using Android.Views;
 using System.Globalization;
 using Android.Net;
 using System.Text;
-using Android.Graphics;
 using System.IO;
 using Android.Provider;
 
