@@ -125,6 +125,54 @@ namespace GPS_Coordintaes
             return true;
         }
 
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            // One line for each row as shown, so before a fix the rows carry DEFAULT_TEXT.
+            TextView[] labels = { tvProviderLabel, tvLatLabel, tvLongLabel, tvAccuracyLabel, tvTimeLabel, tvAddressLabel };
+            TextView[] values = { tvProvider, tvLat, tvLong, tvAccuracy, tvTime, tvAddress };
+            string details = String.Join("\n", labels.Select((label, i) => label.Text + " " + values[i].Text));
+
+            switch (item.ItemId)
+            {
+                case OPT_COPY_DETAILS:
+                    ((ClipboardManager)GetSystemService(Context.ClipboardService)).Text = details;
+                    Toast.MakeText(this, "Details copied to clipboard.", ToastLength.Short).Show();
+                    return true;
+                case OPT_COPY_LATLONG:
+                    ((ClipboardManager)GetSystemService(Context.ClipboardService)).Text = tvLat.Text + "," + tvLong.Text;
+                    Toast.MakeText(this, "Latitude and longitude copied to clipboard.", ToastLength.Short).Show();
+                    return true;
+                case OPT_SAVE:
+                    try
+                    {
+                        string path = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "GPS_Coordinates.txt");
+                        File.AppendAllText(path, details + "\n\n");
+                        Toast.MakeText(this, "Saved to " + path, ToastLength.Long).Show();
+                    }
+                    catch
+                    {
+                        Toast.MakeText(this, "Error saving to file.", ToastLength.Long).Show();
+                    }
+                    return true;
+                case OPT_SHARE:
+                case OPT_SHARE_WHATSAPP:
+                    Intent shareIntent = new Intent(Intent.ActionSend);
+                    shareIntent.SetType("text/plain");
+                    shareIntent.PutExtra(Intent.ExtraText, details);
+                    if (item.ItemId == OPT_SHARE_WHATSAPP)
+                    {
+                        shareIntent.SetPackage(WHATSAPP_PACKAGE_NAME);
+                        StartActivity(shareIntent);
+                    }
+                    else
+                    {
+                        StartActivity(Intent.CreateChooser(shareIntent, "Share location"));
+                    }
+                    return true;
+            }
+            return base.OnOptionsItemSelected(item);
+        }
+
         void btnGoToMap_Click(object sender, EventArgs e)
         {
             if (IsAppInstalled(this, GOOGLE_MAP_PACKAGE_NAME))

@@ -32,11 +32,16 @@ public class MainActivityTests
 
     private void Tap(int id) => _app.FindViewById<Button>(id).PerformClick();
 
+    private void Select(int itemId) => _app.OnOptionsItemSelected(_app.Menu.Items.Single(i => i.ItemId == itemId));
+
     private void GetGpsFix()
     {
         Tap(Resource.Id.btnGetLocation);
         Device.Locations.Fix("gps", 12.3456789, 76.5432101, 4.5f);
     }
+
+    private string Details() => "Provider: GPS\nLatitude: 12.34568\nLongitude: 76.54321\nAccuracy: 4.5meter\nMeasured at: "
+        + Text(Resource.Id.tvMeasuredAt) + "\nAddress: " + Address;
 
     [Fact]
     public void StartShowsEveryValueAsPlaceholder()
@@ -142,5 +147,45 @@ public class MainActivityTests
         Device.Installed.Remove("com.whatsapp");
         Start();
         Assert.Equal(new[] { 1, 2, 3, 4 }, _app.Menu.Items.Select(i => i.ItemId));
+    }
+
+    [Fact]
+    public void CopyPutsDetailsOrLatLongOnTheClipboard()
+    {
+        Start();
+        GetGpsFix();
+        Select(1);
+        Assert.Equal(Details(), Device.Clipboard.Text);
+        Select(2);
+        Assert.Equal("12.34568,76.54321", Device.Clipboard.Text);
+        Assert.Equal(2, Device.Toasts.Count);
+    }
+
+    [Fact]
+    public void SaveAppendsDetailsAndSaysWhenItFails()
+    {
+        Start();
+        GetGpsFix();
+        Select(3);
+        Select(3);
+        Assert.Equal(Details() + "\n\n" + Details() + "\n\n", File.ReadAllText(Path.Combine(Device.Storage, "GPS_Coordinates.txt")));
+        Directory.Delete(Device.Storage, true);
+        File.WriteAllText(Device.Storage, "");
+        Select(3);
+        File.Delete(Device.Storage);
+        Assert.Equal("Error saving to file.", Device.Toasts.Last());
+    }
+
+    [Fact]
+    public void ShareSendsDetailsThroughAChooserOrToWhatsApp()
+    {
+        Start();
+        GetGpsFix();
+        Select(4);
+        Select(5);
+        Intent chooser = Device.Started[0], send = (Intent)chooser.Extras[Intent.ExtraIntent], whatsApp = Device.Started[1];
+        Assert.Equal(Intent.ActionChooser, chooser.Action);
+        Assert.All(new[] { send, whatsApp }, i => Assert.Equal((Intent.ActionSend, "text/plain", Details()), (i.Action, i.Type, i.Extras[Intent.ExtraText])));
+        Assert.Equal("com.whatsapp", whatsApp.Package);
     }
 }
