@@ -164,6 +164,7 @@ public class MainActivityTests
     [Fact]
     public void SaveAppendsDetailsAndSaysWhenItFails()
     {
+        Device.Storage += Guid.NewGuid();
         Start();
         GetGpsFix();
         Select(3);
