@@ -151,7 +151,7 @@ namespace GPS_Coordintaes
                     }
                     catch
                     {
-                        Toast.MakeText(this, "Error saving to file.", ToastLength.Long).Show();
+                        Toast.MakeText(this, "Could not save to file.", ToastLength.Long).Show();
                     }
                     return true;
                 case OPT_SHARE:

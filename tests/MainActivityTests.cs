@@ -174,7 +174,7 @@ public class MainActivityTests
         File.WriteAllText(Device.Storage, "");
         Select(3);
         File.Delete(Device.Storage);
-        Assert.Equal("Error saving to file.", Device.Toasts.Last());
+        Assert.Equal("Could not save to file.", Device.Toasts.Last());
     }
 
     [Fact]
