@@ -12,11 +12,11 @@ string line;
 while ((line = Console.ReadLine()) != null)
 {
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-    string argument = string.Join(" ", words.Skip(1));
     if (words.Length == 0)
     {
         continue;
     }
+    string argument = string.Join(" ", words.Skip(1));
     try
     {
         switch (words[0])
