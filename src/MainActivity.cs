@@ -273,9 +273,10 @@ namespace GPS_Coordintaes
                     currentProvider = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(location.Provider);
                 }
                 tvProvider.Text = currentProvider;
-                // Five decimal places, e.g. 12.345678 is shown as 12.34568.
-                tvLat.Text = location.Latitude.ToString("0.00000");
-                tvLong.Text = location.Longitude.ToString("0.00000");
+                // Five decimal places with a point in every locale, as the geo URI needs, e.g.
+                // 12.345678 is shown as 12.34568.
+                tvLat.Text = location.Latitude.ToString("0.00000", CultureInfo.InvariantCulture);
+                tvLong.Text = location.Longitude.ToString("0.00000", CultureInfo.InvariantCulture);
                 // Location.Time is in milliseconds since the Unix epoch (UTC). Integer division
                 // drops the milliseconds, so 1000500 ms becomes 1000 s.
                 var time_s = location.Time / 1000;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Android;
@@ -121,6 +122,7 @@ public class MainActivityTests
         Start();
         Tap(Resource.Id.btnGoToMap);
         Assert.Empty(Device.Started);
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         GetGpsFix();
         Tap(Resource.Id.btnGoToMap);
         Intent intent = Device.Started.Single();
