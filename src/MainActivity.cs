@@ -204,7 +204,7 @@ namespace GPS_Coordintaes
                     .SetMessage("This option requires Google Maps.\n\nDo you want to install it?")
                     .SetPositiveButton("Yes", (sender_, e_) =>
                         {
-                            Android.Net.Uri uri = Android.Net.Uri.Parse("https://play.google.com/store/apps/details?id=com.google.android.apps.maps");
+                            Android.Net.Uri uri = Android.Net.Uri.Parse("https://play.google.com/store/apps/details?id=" + GOOGLE_MAP_PACKAGE_NAME);
                             StartActivity(new Intent(Intent.ActionView, uri));
                         })
                     .SetNegativeButton("No", (sender_, e_) => { })
